@@ -1,0 +1,14 @@
+using UnityEngine;
+using MovementEffects;
+
+public class MainCamera : MonoBehaviour
+{
+	/// <summary>
+	/// Both panels appear together once the title ends.
+	/// </summary>
+	public void TitleEnd()
+	{
+		SSingleton<MainPanel>.Instance.Show();
+		SSingleton<HUDPanel>.Instance.Show();
+	}
+}
