@@ -109,7 +109,7 @@ public class IgaworksManager : MonoBehaviour
             if(info!=null)
             {
                 rewards.Remove(info);
-                int amount = info.gem;
+                UserData.Current.Gem += info.gem;
             }
         }
     }

@@ -6,6 +6,7 @@ public class ShopPopup : BasePopup<ShopPopup>, IBasePopup
 	public Transform tmCoin;
 
 	UIShopCoin[] coins;
+	UIShopGift[] gifts;
 
 	protected override void Start()
 	{
@@ -13,6 +14,7 @@ public class ShopPopup : BasePopup<ShopPopup>, IBasePopup
 
 		// Collected once at Start. Init gets each entry's hierarchy order.
 		coins = tmCoin.GetComponentsInChildren<UIShopCoin>();
+		gifts = GetComponentsInChildren<UIShopGift>();
 	}
 
 	public override void Show()
@@ -22,6 +24,11 @@ public class ShopPopup : BasePopup<ShopPopup>, IBasePopup
 		for( int i = 0; i < coins.Length; ++i)
 		{
 			coins[i].Init(i);
+		}
+
+		for( int i = 0; i < gifts.Length; ++i)
+		{
+			gifts[i].Init(i);
 		}
 
 		if( !AdMob.Instance.IsVideoLoaded )

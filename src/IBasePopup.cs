@@ -1,0 +1,4 @@
+public interface IBasePopup
+{
+    void Close();
+}
