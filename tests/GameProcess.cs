@@ -19,7 +19,7 @@ public sealed class GameProcess : IDisposable
     GameProcess(string project, string arguments, string folder)
     {
         Folder = folder ?? Directory.CreateTempSubdirectory("game").FullName;
-        var dll = Path.Combine(Root, project, "bin", Configuration, "net10.0", Path.GetFileName(project) + ".dll");
+        var dll = Path.Combine(Root, Path.GetDirectoryName(project), "bin", Configuration, "net10.0", Path.GetFileName(project) + ".dll");
         var info = new ProcessStartInfo("dotnet", "\"" + dll + "\" " + arguments)
         {
             WorkingDirectory = Folder,

@@ -114,9 +114,9 @@ namespace GooglePlayGames.BasicApi.Multiplayer
             return PlayGamesPlatform.ServerUrl + path;
         }
 
-        static WWW Post(string path, object body)
+        static void Post(string path, object body)
         {
-            return new WWW(Url(path), Encoding.UTF8.GetBytes(JsonSerializer.Serialize(body, Json)));
+            Timing.Post(Url(path), Encoding.UTF8.GetBytes(JsonSerializer.Serialize(body, Json)));
         }
 
         public void CreateQuickGame(uint minOpponents, uint maxOpponents, uint variant, RealTimeMultiplayerListener listener)
@@ -129,7 +129,7 @@ namespace GooglePlayGames.BasicApi.Multiplayer
 
         IEnumerator<float> Run(int id, int size)
         {
-            var www = Post("/room/join", new Dictionary<string, int> { { "size", size } });
+            var www = new WWW(Url("/room/join"), Encoding.UTF8.GetBytes("{\"size\":" + size + "}"));
             while (!www.isDone)
                 yield return Timing.WaitForOneFrame;
             if (!string.IsNullOrEmpty(www.error) || id != session)

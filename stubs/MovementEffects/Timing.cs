@@ -25,6 +25,7 @@ namespace MovementEffects
         static Timing instance;
         static int lastId;
         readonly List<Routine> routines = new List<Routine>();
+        static readonly Queue<KeyValuePair<string, byte[]>> posts = new Queue<KeyValuePair<string, byte[]>>();
 
         public static float DeltaTime { get { return Time.deltaTime; } }
 
@@ -36,6 +37,25 @@ namespace MovementEffects
                 if (instance == null)
                     instance = new GameObject("Timing").AddComponent<Timing>();
                 return instance;
+            }
+        }
+
+        // Posts to the stand-in server one at a time, so that messages keep their order.
+        internal static void Post(string url, byte[] body)
+        {
+            posts.Enqueue(new KeyValuePair<string, byte[]>(url, body));
+            if (posts.Count == 1)
+                RunCoroutine(Posting());
+        }
+
+        static IEnumerator<float> Posting()
+        {
+            while (posts.Count > 0)
+            {
+                var www = new WWW(posts.Peek().Key, posts.Peek().Value);
+                while (!www.isDone)
+                    yield return WaitForOneFrame;
+                posts.Dequeue();
             }
         }
 

@@ -73,6 +73,6 @@ public class SimChat
     public void sendMessage()
     {
         var body = new SimpleMessage { sender = senderName, message = message };
-        new WWW(Url, Encoding.UTF8.GetBytes(JsonSerializer.Serialize(body, Json)));
+        MovementEffects.Timing.Post(Url, Encoding.UTF8.GetBytes(JsonSerializer.Serialize(body, Json)));
     }
 }

@@ -6,6 +6,7 @@ using System.IO;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Text;
+using System.Threading;
 using System.Text.Json;
 using System.Threading.Tasks;
 
@@ -102,6 +103,7 @@ namespace UnityEngine
     public class WWW : IDisposable
     {
         static HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
+        internal static int running;
         Task task;
         byte[] data;
 
@@ -114,6 +116,7 @@ namespace UnityEngine
         public WWW(string url, byte[] postData = null)
         {
             this.url = url;
+            Interlocked.Increment(ref running);
             task = Task.Run(async () =>
             {
                 try
@@ -134,6 +137,10 @@ namespace UnityEngine
                 catch (Exception e)
                 {
                     error = e.Message;
+                }
+                finally
+                {
+                    Interlocked.Decrement(ref running);
                 }
             });
         }

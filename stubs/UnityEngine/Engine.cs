@@ -58,6 +58,9 @@ namespace UnityEngine
                     Call(c, "LateUpdate");
             Physics.Step(Time.deltaTime);
             Input.Clear();
+            // While a download runs, a frame takes its real time, so the answer comes in game time as it would.
+            if (WWW.running > 0)
+                System.Threading.Thread.Sleep(33);
         }
 
         public static void Run(float seconds)

@@ -89,19 +89,20 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             List<T> list = new List<T>();
-            Collect(this, includeInactive, list);
+            Collect(this, includeInactive, list, true);
             return list.ToArray();
         }
 
-        static void Collect<T>(GameObject g, bool includeInactive, List<T> list)
+        // The object searched is always searched; below it, inactive objects are skipped unless asked for.
+        static void Collect<T>(GameObject g, bool includeInactive, List<T> list, bool root)
         {
-            if (!includeInactive && !g.activeInHierarchy)
+            if (!includeInactive && !root && !g.activeSelf)
                 return;
             foreach (Component c in g.comps)
                 if (c is T t)
                     list.Add(t);
             foreach (Transform k in g.tr.kids)
-                Collect(k.gameObject, includeInactive, list);
+                Collect(k.gameObject, includeInactive, list, false);
         }
 
         public void SendMessage(string methodName, object value = null)
