@@ -106,7 +106,11 @@ public static class Program
                 Drag(go, Num(d[0]), Num(d[1]));
                 break;
             case "scroll":
-                go.GetComponent<ScrollRect>().horizontalNormalizedPosition = Num(a[2]);
+                ScrollRect r = go.GetComponent<ScrollRect>();
+                if (r.isActiveAndEnabled)
+                    r.horizontalNormalizedPosition = Num(a[2]);
+                else
+                    Console.WriteLine("not scrollable: " + a[1]);
                 break;
             default:
                 Console.WriteLine("unknown command: " + a[0]);

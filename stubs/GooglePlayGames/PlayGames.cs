@@ -129,6 +129,8 @@ namespace GooglePlayGames.BasicApi.Multiplayer
 
         IEnumerator<float> Run(int id, int size)
         {
+            // Matchmaking takes a moment, as on the real service: the caller's screen has changed before the room connects.
+            yield return Timing.WaitForSeconds(1f);
             var www = new WWW(Url("/room/join"), Encoding.UTF8.GetBytes("{\"size\":" + size + "}"));
             while (!www.isDone)
                 yield return Timing.WaitForOneFrame;

@@ -33,7 +33,7 @@ static class Program
         {
             var parts = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
             if (parts.Length == 2)
-                coupons[Key(parts[0])] = int.Parse(parts[1]);
+                coupons[parts[0]] = int.Parse(parts[1]);
         }
         string url = "http://127.0.0.1:" + args[0] + "/";
         var listener = new HttpListener();
@@ -57,11 +57,6 @@ static class Program
                 }
             });
         }
-    }
-
-    static string Key(string code)
-    {
-        return code.Replace("-", "").Trim().ToUpperInvariant();
     }
 
     static void Handle(HttpListenerContext context)
@@ -100,14 +95,14 @@ static class Program
         context.Response.Close();
     }
 
-    // A code is granted once per UserID; unknown codes are refused.
+    // A code is granted once per UserID; it must match the table as written (the game upper-cases it and puts in the dash).
     static string Coupon(JsonNode request)
     {
         string code = (string)request["Code"];
         string user = (string)request["User"]?["UserID"];
         int coin;
-        bool known = coupons.TryGetValue(Key(code), out coin);
-        bool ok = known && granted.Add(user + " " + Key(code));
+        bool known = coupons.TryGetValue(code, out coin);
+        bool ok = known && granted.Add(user + " " + code);
         return new JsonObject
         {
             ["Code"] = code,

@@ -54,10 +54,12 @@ namespace UnityEngine
             public string state;
             public float length;
             public AnimationEvent[] events;
+            public List<(float time, GameObject target, bool active)> keys = new List<(float, GameObject, bool)>();
         }
 
         List<Clip> clips = new List<Clip>();
         Dictionary<string, bool> bools = new Dictionary<string, bool>();
+        List<(string name, bool value, string state)> transitions = new List<(string, bool, string)>();
         Clip cur;
         float t;
 
@@ -75,7 +77,23 @@ namespace UnityEngine
             t = 0;
         }
 
-        public void SetBool(string name, bool value) { bools[name] = value; }
+        // A key of the clip's "Is Active" curve: at that time of the state's clip the target object is set active or not.
+        public void AddActiveKey(string state, float time, GameObject target, bool active)
+        {
+            clips.Find(c => c.state == state).keys.Add((time, target, active));
+        }
+
+        // A transition of the controller: setting the bool parameter to that value plays the state.
+        public void AddTransition(string name, bool value, string state) { transitions.Add((name, value, state)); }
+
+        public void SetBool(string name, bool value)
+        {
+            bools[name] = value;
+            foreach (var k in transitions)
+                if (k.name == name && k.value == value)
+                    Play(k.state);
+        }
+
         public bool GetBool(string name) { return bools.TryGetValue(name, out bool v) && v; }
 
         void OnEnable()
@@ -94,9 +112,13 @@ namespace UnityEngine
             t = to;
             if (end)
                 cur = null;
+            Func<float, bool> due = time => time >= from && (time < to || end && time <= c.length);
             foreach (AnimationEvent e in c.events)
-                if (e.time >= from && (e.time < to || end && e.time <= c.length))
+                if (due(e.time))
                     gameObject.SendMessage(e.functionName);
+            foreach (var k in c.keys)
+                if (due(k.time))
+                    k.target.SetActive(k.active);
         }
     }
 
