@@ -87,6 +87,34 @@ public class PartsTests : IDisposable
     }
 
     [Fact]
+    public void CharacterSheetGivesEachRowItsPathAndEnglishName()
+    {
+        var data = Only(Make<DataManager>());
+        Load(data);
+        var cat = data.Character.GetData(1);
+        Assert.Equal(("chr_cat", "Cat", 1), (cat.path, cat.name, cat.index));
+        Assert.Equal("Panda", data.Character.GetData(7).name);
+        Assert.Throws<ArgumentOutOfRangeException>(() => data.Character.GetData(8));
+    }
+
+    [Fact]
+    public void PauseShowsThePausePanelAndTheMenuButtonLoadsItsScene()
+    {
+        var ui = Make<GameplayUI>();
+        ui.pausePanel = Child(ui, "PausePanel", typeof(Animator));
+        var menu = Child<SceneTransitionsButton>(ui, "btnMenu", typeof(Button));
+        menu.sceneName = ESceneNames.MainMenu;
+        Load(ui);
+        ui.Pause = true;
+        Assert.True(ui.pausePanel.GetComponent<Animator>().GetBool("Visible"));
+        ui.Pause = false;
+        Assert.False(ui.pausePanel.GetComponent<Animator>().GetBool("Visible"));
+        Engine.Frame();
+        menu.GetComponent<Button>().onClick.Invoke();
+        Assert.Equal("MainMenu", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
     public void ResourceCacheLoadsAPathANameInAFolderAndABundlesSprites()
     {
         Sprite logo = new Sprite { name = "logo" }, b = new Sprite { name = "b" };

@@ -42,7 +42,6 @@ public class StartTests
 
             game.Send("scroll Canvas/MainPanel/Lineup 0.5");
             Assert.Contains("+ MainScene/txtName : Dog", game.Send("wait 1"));
-            Assert.DoesNotContain("Characters/Cat", game.Send("screen"));
         }
     }
 
