@@ -84,6 +84,9 @@ public class PartsTests : IDisposable
         Assert.Equal("no_such_key", loc.Get("no_such_key"));
         Assert.Equal(coins, loc.Format("coins", 5));
         Assert.Equal("1. Bob", loc.Format("rank", 1, "Bob"));
+        Application.systemLanguage = SystemLanguage.English;
+        g.SendMessage("Refresh");
+        Assert.Equal("Single", loc.Get("single"));
     }
 
     [Fact]

@@ -197,6 +197,32 @@ public class ServerTests
     }
 
     [Fact]
+    public void ChangeNameSendsUnderTheNewName()
+    {
+        using (var server = GameProcess.Server())
+        {
+            SimChat.ServerUrl = server.Url;
+            PlayerPrefs.DeleteAll();
+            UserData.Clear();
+            UserData.Current.Name = "Carol";
+            var panel = new GameObject("ChatPanel").AddComponent<ChatPanel>();
+            panel.txtLog = panel.gameObject.AddComponent<UnityEngine.UI.Text>();
+            var listener = new GameObject("Chat").AddComponent<SimpleChatListener>();
+            listener.txtChat = listener.gameObject.AddComponent<UnityEngine.UI.Text>();
+            Engine.Load();
+            Engine.Run(2f);
+            UserData.Current.Name = "Dave";
+            listener.ChangeName();
+            listener.Send("hi");
+            for (int i = 0; i < 300 && panel.txtLog.text.Length == 0; i++)
+                Engine.Frame();
+            Assert.Equal("<color=#950909>Dave: </color>hi\n", panel.txtLog.text);
+            UnityEngine.Object.Destroy(panel.gameObject);
+            UnityEngine.Object.Destroy(listener.gameObject);
+        }
+    }
+
+    [Fact]
     public void LoginToggleSignsInAndOutAndTheRaceScoreIsPosted()
     {
         using (var server = GameProcess.Server())

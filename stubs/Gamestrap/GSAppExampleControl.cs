@@ -6,9 +6,7 @@ namespace Gamestrap
 {
     public enum ESceneNames
     {
-        MainMenu,
-        Game,
-        Settings
+        MainMenu
     }
 
     public class GSAppExampleControl : MonoBehaviour

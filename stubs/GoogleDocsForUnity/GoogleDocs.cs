@@ -85,15 +85,13 @@ namespace GoogleDocsForUnity
 {
     public enum GDRanageDirection
     {
-        Collumn,
-        Row
+        Collumn
     }
 
     public class GDCellRange
     {
         public int row;
         public int column;
-        public GDRanageDirection direction;
 
         // "A2" is column 0, row 1 (0-based).
         public GDCellRange(string startCell, GDRanageDirection direction)
@@ -104,7 +102,6 @@ namespace GoogleDocsForUnity
                 column = column * 26 + char.ToUpper(startCell[i++]) - 'A' + 1;
             column--;
             row = int.Parse(startCell.Substring(i)) - 1;
-            this.direction = direction;
         }
     }
 

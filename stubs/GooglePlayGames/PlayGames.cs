@@ -64,19 +64,15 @@ namespace GooglePlayGames.BasicApi.Multiplayer
         void OnRoomConnected(bool success);
         void OnLeftRoom();
         void OnParticipantLeft(Participant participant);
-        void OnPeersConnected(string[] participantIds);
-        void OnPeersDisconnected(string[] participantIds);
         void OnRealTimeMessageReceived(bool isReliable, string senderId, byte[] data);
     }
 
     public class Participant
     {
-        public string ParticipantId { get; private set; }
         public string DisplayName { get; private set; }
 
         internal Participant(string id)
         {
-            ParticipantId = id;
             DisplayName = "Player " + id.Substring(1);
         }
     }

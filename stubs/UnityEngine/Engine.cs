@@ -73,7 +73,7 @@ namespace UnityEngine
         {
             StringBuilder sb = new StringBuilder();
             foreach (GameObject g in objects)
-                if (g.transform.parent == null && !g.asset)
+                if (g.transform.parent == null)
                     Dump(g, g.name, sb);
             return sb.ToString();
         }
@@ -87,11 +87,6 @@ namespace UnityEngine
                     sb.Append(path).Append(" : ").Append(s.ScreenText.Replace("\n", "\\n")).Append('\n');
             foreach (Transform k in g.transform.kids)
                 Dump(k.gameObject, path + "/" + k.name, sb);
-        }
-
-        public static void Prefab(GameObject g)
-        {
-            ChangeActive(g, () => g.asset = true);
         }
 
         static bool Live(Component c)
@@ -304,24 +299,18 @@ namespace UnityEngine
 
     public enum TouchPhase
     {
-        Began,
-        Moved,
-        Stationary,
-        Ended,
-        Canceled
+        Began
     }
 
     public struct Touch
     {
         public Vector2 position;
         public TouchPhase phase;
-        public int fingerId;
     }
 
     public class Gyroscope
     {
         public Vector3 gravity = new Vector3(0, -1, 0);
-        public bool enabled;
     }
 
     public static class Input
@@ -367,22 +356,14 @@ namespace UnityEngine
 
     public enum SystemLanguage
     {
-        Chinese = 6,
         English = 10,
         French = 14,
-        German = 15,
-        Japanese = 22,
-        Korean = 23,
-        Spanish = 34,
-        ChineseSimplified = 40,
-        ChineseTraditional = 41,
-        Unknown = 42
+        Korean = 23
     }
 
     public static class Application
     {
         public static SystemLanguage systemLanguage = SystemLanguage.English;
-        public static bool isPlaying { get { return true; } }
         public static void Quit() { Console.WriteLine("quit"); }
     }
 

@@ -7,7 +7,7 @@ namespace UnityEngine
     public class GameObject : Object
     {
         internal List<Component> comps = new List<Component>();
-        internal bool active = true, asset;
+        internal bool active = true;
         Transform tr;
 
         public string tag = "Untagged";
@@ -29,9 +29,8 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return tr; } }
-        public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return active; } }
-        public bool activeInHierarchy { get { return active && !asset && (tr.parent == null || tr.parent.gameObject.activeInHierarchy); } }
+        public bool activeInHierarchy { get { return active && (tr.parent == null || tr.parent.gameObject.activeInHierarchy); } }
         public bool CompareTag(string t) { return tag == t; }
 
         public void SetActive(bool value)

@@ -63,8 +63,6 @@ namespace UnityEngine
         Clip cur;
         float t;
 
-        public string State { get; private set; }
-
         public void AddClip(string state, float length, params AnimationEvent[] events)
         {
             clips.Add(new Clip { state = state, length = length, events = events });
@@ -72,7 +70,6 @@ namespace UnityEngine
 
         public void Play(string stateName)
         {
-            State = stateName;
             cur = clips.Find(c => c.state == stateName);
             t = 0;
         }
@@ -128,7 +125,6 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public Color color = Color.white;
     }
 
     public class Texture : Object
@@ -147,18 +143,16 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture;
         public Rect rect;
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { texture = texture, rect = rect, name = texture.name };
+            return new Sprite { rect = rect, name = texture.name };
         }
     }
 
     public class Renderer : Behaviour
     {
-        public Material material;
     }
 
     public class MeshRenderer : Renderer
@@ -174,7 +168,6 @@ namespace UnityEngine
     public class MeshFilter : Component
     {
         public Mesh sharedMesh;
-        public Mesh mesh { get { return sharedMesh; } set { sharedMesh = value; } }
     }
 
     public class AudioClip : Object
@@ -186,7 +179,6 @@ namespace UnityEngine
         public float volume = 1;
         public AudioClip clip;
 
-        public void Play() { Log(1); }
         public void PlayOneShot(AudioClip clip, float volumeScale = 1) { Log(volumeScale, clip); }
 
         void Log(float scale, AudioClip c = null)
@@ -204,8 +196,7 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-        public void Play(bool withChildren = true) { isPlaying = true; }
-        public void Stop(bool withChildren = true, ParticleSystemStopBehavior stopBehavior = ParticleSystemStopBehavior.StopEmitting) { isPlaying = false; }
+        public void Play(bool withChildren = true) { }
+        public void Stop(bool withChildren = true, ParticleSystemStopBehavior stopBehavior = ParticleSystemStopBehavior.StopEmitting) { }
     }
 }

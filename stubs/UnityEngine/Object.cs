@@ -94,7 +94,6 @@ namespace UnityEngine
         public string tag { get { return go.tag; } set { go.tag = value; } }
         public bool CompareTag(string t) { return go.tag == t; }
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public Component GetComponent(Type t) { return go.GetComponent(t); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return go.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
         public void SendMessage(string methodName, object value = null) { go.SendMessage(methodName, value); }
@@ -132,11 +131,6 @@ namespace UnityEngine
             Engine.Step(c);
             return c;
         }
-
-        public void StopAllCoroutines()
-        {
-            Engine.routines.RemoveAll(r => r.owner == this);
-        }
     }
 
     public class Coroutine
@@ -161,16 +155,11 @@ namespace UnityEngine
 
     public interface ISerializationCallbackReceiver
     {
-        void OnBeforeSerialize();
         void OnAfterDeserialize();
     }
 
     [AttributeUsage(AttributeTargets.Field)]
     public class SerializeField : Attribute
-    {
-    }
-
-    public class HideInInspector : Attribute
     {
     }
 

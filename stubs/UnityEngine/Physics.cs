@@ -71,8 +71,6 @@ namespace UnityEngine
     public class Collision
     {
         public GameObject gameObject;
-        public Collider collider;
-        public Transform transform { get { return collider.transform; } }
     }
 
     public struct Ray
@@ -85,19 +83,11 @@ namespace UnityEngine
             this.origin = origin;
             this.direction = direction.normalized;
         }
-
-        public Vector3 GetPoint(float distance)
-        {
-            return origin + direction * distance;
-        }
     }
 
     public struct RaycastHit
     {
         public Collider collider;
-        public Vector3 point;
-        public float distance;
-        public Transform transform { get { return collider.transform; } }
     }
 
     public struct LayerMask
@@ -224,8 +214,8 @@ namespace UnityEngine
 
             foreach (var (a, b) in hits)
             {
-                a.gameObject.SendMessage("OnCollisionEnter", new Collision { gameObject = b.gameObject, collider = b });
-                b.gameObject.SendMessage("OnCollisionEnter", new Collision { gameObject = a.gameObject, collider = a });
+                a.gameObject.SendMessage("OnCollisionEnter", new Collision { gameObject = b.gameObject });
+                b.gameObject.SendMessage("OnCollisionEnter", new Collision { gameObject = a.gameObject });
             }
             foreach (var (a, b) in enters)
             {
@@ -263,7 +253,7 @@ namespace UnityEngine
                 if (near <= far)
                 {
                     best = near;
-                    hitInfo = new RaycastHit { collider = c, distance = near, point = ray.GetPoint(near) };
+                    hitInfo = new RaycastHit { collider = c };
                 }
             }
             return hitInfo.collider != null;

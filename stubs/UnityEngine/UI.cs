@@ -11,8 +11,6 @@ namespace UnityEngine.Events
         readonly List<UnityAction> calls = new List<UnityAction>();
 
         public void AddListener(UnityAction call) { calls.Add(call); }
-        public void RemoveListener(UnityAction call) { calls.Remove(call); }
-        public void RemoveAllListeners() { calls.Clear(); }
 
         public void Invoke()
         {
@@ -25,8 +23,6 @@ namespace UnityEngine.Events
         readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
 
         public void AddListener(UnityAction<T0> call) { calls.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { calls.Remove(call); }
-        public void RemoveAllListeners() { calls.Clear(); }
 
         public void Invoke(T0 arg0)
         {
@@ -67,7 +63,6 @@ namespace UnityEngine.EventSystems
 
     public class PointerEventData : BaseEventData
     {
-        public Vector2 position;
         public Vector2 delta;
 
         public PointerEventData(EventSystem eventSystem = null) : base(eventSystem)
@@ -90,16 +85,10 @@ namespace UnityEngine.UI
     {
         readonly List<UIVertex> vertices = new List<UIVertex>();
 
-        public VertexHelper()
-        {
-        }
-
         public VertexHelper(List<UIVertex> triangles)
         {
             vertices.AddRange(triangles);
         }
-
-        public int currentVertCount { get { return vertices.Count; } }
 
         public void Clear() { vertices.Clear(); }
         public void GetUIVertexStream(List<UIVertex> stream) { stream.Clear(); stream.AddRange(vertices); }
