@@ -103,7 +103,11 @@ public static class Program
                 break;
             case "drag":
                 string[] d = a[2].Split(' ');
-                Drag(go, Num(d[0]), Num(d[1]));
+                // A touch drags only what it hits: an object with a drag trigger, active in the hierarchy.
+                if (go.activeInHierarchy && Scene.Drags.ContainsKey(go))
+                    Drag(go, Num(d[0]), Num(d[1]));
+                else
+                    Console.WriteLine("not draggable: " + a[1]);
                 break;
             case "scroll":
                 ScrollRect r = go.GetComponent<ScrollRect>();

@@ -86,10 +86,7 @@ public class GPGSManager : SSingleton<GPGSManager>, RealTimeMultiplayerListener
     {
         if (PlayGamesPlatform.Instance.IsAuthenticated())
         {
-            if (PlayGamesPlatform.Instance.RealTime.IsRoomConnected())
-            {
-                PlayGamesPlatform.Instance.RealTime.LeaveRoom();
-            }
+            PlayGamesPlatform.Instance.RealTime.LeaveRoom();
         }
     }
 

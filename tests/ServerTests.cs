@@ -267,7 +267,19 @@ public class ServerTests
             var games = new[] { 0, 2, 5 }.Select(row => Player(server.Url, "{\"key_user_initialized\":\"i1\",\"key_friends_00\":\"i" + row + "\"}")).ToArray();
             try
             {
-                var seen = games.Select(g => g.Send("click Canvas/MainPanel/btnMulti")).ToArray();
+                // Chick backs out of the waiting panel once in the room: it leaves the room, so the others keep waiting.
+                games[0].Send("click Canvas/MainPanel/btnMulti");
+                games[0].Send("wait 3");
+                games[0].Send("click Canvas/WaitingPanel/btnBack");
+                Assert.Contains("OnLeftRoom", games[0].Send("wait 2"));
+                var seen = new[] { "", games[1].Send("click Canvas/MainPanel/btnMulti"), games[2].Send("click Canvas/MainPanel/btnMulti") };
+                for (int round = 0; round < 4; round++)
+                    for (int i = 1; i < 3; i++)
+                        seen[i] += games[i].Send("wait 1");
+                Assert.DoesNotContain("OnRoomConnected", seen[1] + seen[2]);
+                Assert.DoesNotContain("START!", games[0].Send("wait 1"));
+
+                seen[0] = games[0].Send("click Canvas/MainPanel/btnMulti");
                 for (int round = 0; round < 15 && !seen.All(s => s.Contains("START!")); round++)
                     for (int i = 0; i < 3; i++)
                         seen[i] += games[i].Send("wait 1");

@@ -10,7 +10,7 @@ using Xunit;
 // Issue 6: the friend draw, the shop and the message popup, each started as a player starts the game, then their rules.
 public class ShopTests
 {
-    const string Paper = "drag Canvas/PpopkkiPanel/List/Grid/Paper0";
+    const string Paper = "drag Canvas/PpopkkiPanel/List/Grid/Paper0{0}/Image 0 {1}";
     const string Rows = "Canvas/ShopPopup/Coins/", Gift1 = "click " + Rows + "Gift1/btn", Message = "+ Canvas/MessagePopup/txtMessage : ";
 
     // A player with progress ("key=value" pairs of playerprefs.txt), started and taken to character select.
@@ -43,11 +43,11 @@ public class ShopTests
             Assert.Contains("not scrollable", game.Send("scroll Canvas/PpopkkiPanel/List 0.5"));
 
             // Let go before it tears, it springs back: a second short drag does not tear either.
-            Assert.DoesNotContain("tear", game.Send(Paper + "0 0 -10"));
+            Assert.DoesNotContain("tear", game.Send(string.Format(Paper, 0, -10)));
             game.Send("wait 1");
-            Assert.DoesNotContain("tear", game.Send(Paper + "0 0 -10"));
+            Assert.DoesNotContain("tear", game.Send(string.Format(Paper, 0, -10)));
             game.Send("wait 1");
-            var tear = game.Send(Paper + "0 0 -20");
+            var tear = game.Send(string.Format(Paper, 0, -20));
             Assert.Contains("audio: tear", tear);
             Assert.Contains("+ Canvas/HUDPanel/txtCoin : 0", tear);
 
@@ -67,11 +67,13 @@ public class ShopTests
 
             // Without coins the paper stays on: "info", at most once a second.
             game.Send("click Canvas/PpopkkiPanel/Result/btnOK");
-            Assert.Contains("audio: info", game.Send(Paper + "1 0 -20"));
-            Assert.DoesNotContain("audio: info", game.Send(Paper + "1 0 -20"));
+            Assert.Contains("audio: info", game.Send(string.Format(Paper, 1, -20)));
+            Assert.DoesNotContain("audio: info", game.Send(string.Format(Paper, 1, -20)));
+            // The lineup has moved to its end and selected the new friend; the closed board can't be torn.
             game.Send("click Canvas/PpopkkiPanel/btnClose");
-            game.Send("scroll Canvas/MainPanel/Lineup 1");
-            Assert.Contains("+ MainScene/txtName : " + name, game.Send("wait 1"));
+            game.Send("wait 1");
+            Assert.Contains("MainScene/txtName : " + name, game.Send("screen"));
+            Assert.Contains("not draggable", game.Send(string.Format(Paper, 1, -20)));
         }
     }
 
@@ -140,7 +142,7 @@ public class ShopTests
         {
             game.Send("click Canvas/MainPanel/btnPpopkki");
             game.Send("wait 0.1");
-            var drag = game.Send(Paper + "0 0 " + dy);
+            var drag = game.Send(string.Format(Paper, 0, dy));
             Assert.Equal(sound != "", drag.Contains("audio:"));
             Assert.Contains(sound, drag);
             Assert.Contains("Canvas/HUDPanel/txtCoin : " + left, game.Send("screen"));

@@ -35,25 +35,34 @@ public class StartTests
             Assert.Contains("scroller Friends: 3 cells, sizes 650,650,650", game.Send("wait 2"));
             Assert.Contains("MainScene/txtName : Chick", game.Send("screen"));
 
-            game.Send("scroll Canvas/MainPanel/Lineup 1");
+            game.Send("scroll Canvas/MainPanel/Friends 1");
             var selected = game.Send("wait 1");
             Assert.Contains("audio: selected", selected);
             Assert.Contains("+ MainScene/txtName : Bear", selected);
 
-            game.Send("scroll Canvas/MainPanel/Lineup 0.5");
+            game.Send("scroll Canvas/MainPanel/Friends 0.5");
             Assert.Contains("+ MainScene/txtName : Dog", game.Send("wait 1"));
         }
     }
 
     [Fact]
-    public void SoundToggleMutesAndUnmutes()
+    public void SoundToggleMutesAndUnmutesAndIsKeptAcrossStarts()
     {
+        string folder;
         using (var game = GameProcess.Game())
         {
+            folder = game.Folder;
             game.Send("wait 2");
             game.Send("tap");
             game.Send("wait 2");
             Assert.Contains("+ Canvas/HUDPanel/btnSound : [toggle off]", game.Send("click Canvas/HUDPanel/btnSound"));
+        }
+        // Started again in the same folder, the sound stays off.
+        using (var game = GameProcess.Game("--seed 1", folder))
+        {
+            game.Send("wait 2");
+            game.Send("tap");
+            Assert.Contains("Canvas/HUDPanel/btnSound : [toggle off]", game.Send("wait 2"));
             Assert.Contains("audio: start volume 0", game.Send("click Canvas/MainPanel/btnSingle"));
             game.Send("wait 5");
             Assert.Contains("+ Canvas/HUDPanel/btnSound : [toggle on]", game.Send("click Canvas/HUDPanel/btnSound"));

@@ -1,6 +1,7 @@
-// Stand-in for the EnhancedScroller package: a list that asks its delegate for cells and lays their views out in a column.
+// Stand-in for the EnhancedScroller package: a list that asks its delegate for cells and lays their views out in a row, as the game's horizontal lineup.
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace EnhancedUI.EnhancedScroller
 {
@@ -40,13 +41,17 @@ namespace EnhancedUI.EnhancedScroller
                 float size = Delegate.GetCellViewSize(this, i);
                 var view = Delegate.GetCellView(this, i, i);
                 view.transform.SetParent(transform, false);
-                view.transform.localPosition = new Vector3(0f, -offset, 0f);
+                view.transform.localPosition = new Vector3(offset, 0f, 0f);
                 view.gameObject.SetActive(true);
                 views.Add(view);
                 offset += size;
                 sizes.Add(size.ToString());
             }
             Debug.Log(string.Format("scroller {0}: {1} cells, sizes {2}", name, n, string.Join(",", sizes)));
+            // The scroller owns its ScrollRect: the factor puts it from the start (0) to the end (1) of the list.
+            var scrollRect = GetComponent<ScrollRect>();
+            if (scrollRect != null)
+                scrollRect.horizontalNormalizedPosition = scrollPositionFactor;
         }
 
         public EnhancedScrollerCellView GetCellView(EnhancedScrollerCellView cellPrefab)

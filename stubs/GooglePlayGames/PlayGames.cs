@@ -127,16 +127,24 @@ namespace GooglePlayGames.BasicApi.Multiplayer
         {
             // Matchmaking takes a moment, as on the real service: the caller's screen has changed before the room connects.
             yield return Timing.WaitForSeconds(1f);
+            if (id != session)
+                yield break;
             var www = new WWW(Url("/room/join"), Encoding.UTF8.GetBytes("{\"size\":" + size + "}"));
             while (!www.isDone)
                 yield return Timing.WaitForOneFrame;
-            if (!string.IsNullOrEmpty(www.error) || id != session)
+            if (!string.IsNullOrEmpty(www.error))
             {
                 if (id == session)
                     listener.OnRoomConnected(false);
                 yield break;
             }
             var join = JsonSerializer.Deserialize<Room>(www.text, Json);
+            // Left while the join was under way: the leave reaches the server now that the room is known.
+            if (id != session)
+            {
+                Post("/room/" + join.room + "/leave", new Message { sender = join.player });
+                yield break;
+            }
             room = join.room;
             me = join.player;
             int next = 0;
@@ -178,17 +186,18 @@ namespace GooglePlayGames.BasicApi.Multiplayer
             Post("/room/" + room + "/send", new Message { sender = me, data = data, reliable = reliable });
         }
 
-        public bool IsRoomConnected()
-        {
-            return connected;
-        }
-
+        // Leaves the room, or the quick game still being set up; without either there is nothing to leave.
         public void LeaveRoom()
         {
+            if (listener == null)
+                return;
             session++;
             connected = false;
-            Post("/room/" + room + "/leave", new Message { sender = me });
+            if (room != null)
+                Post("/room/" + room + "/leave", new Message { sender = me });
+            room = null;
             listener.OnLeftRoom();
+            listener = null;
         }
 
         public List<Participant> GetConnectedParticipants()

@@ -3,8 +3,14 @@ using UnityEngine;
 
 public static class NGUITools
 {
-    public static float soundVolume = 1f;
     static AudioSource source;
+
+    // Kept in PlayerPrefs under "Sound", as NGUI keeps it, so the setting lasts across starts.
+    public static float soundVolume
+    {
+        get { return PlayerPrefs.GetFloat("Sound", 1f); }
+        set { PlayerPrefs.SetFloat("Sound", value); }
+    }
 
     public static void PlaySound(AudioClip clip)
     {

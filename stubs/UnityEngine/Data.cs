@@ -73,8 +73,10 @@ namespace UnityEngine
 
         public static int GetInt(string key, int defaultValue = 0) { string v = Get(key, 'i'); return v == null ? defaultValue : int.Parse(v, CultureInfo.InvariantCulture); }
         public static string GetString(string key, string defaultValue = "") { return Get(key, 's') ?? defaultValue; }
+        public static float GetFloat(string key, float defaultValue = 0f) { string v = Get(key, 'f'); return v == null ? defaultValue : float.Parse(v, CultureInfo.InvariantCulture); }
         public static void SetInt(string key, int value) { Set(key, 'i', value.ToString(CultureInfo.InvariantCulture)); }
         public static void SetString(string key, string value) { Set(key, 's', value); }
+        public static void SetFloat(string key, float value) { Set(key, 'f', value.ToString(CultureInfo.InvariantCulture)); }
 
         public static void DeleteAll()
         {
