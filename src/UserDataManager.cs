@@ -74,57 +74,41 @@ public static class UserDataManager
         return id;
     }
 
-    public class _Int
+    // Kept values by number: the key of value i is keyFormat with i put in.
+    public class _Indexed<T>
     {
         string keyFormat;
-        int defaultValue;
+        T defaultValue;
+        Func<string, T, T> getValue;
+        Action<string, T> setValue;
 
-        public _Int(string keyFormat, int defaultValue)
+        protected _Indexed(string keyFormat, T defaultValue, Func<string, T, T> getValue, Action<string, T> setValue)
         {
             this.keyFormat = keyFormat;
             this.defaultValue = defaultValue;
+            this.getValue = getValue;
+            this.setValue = setValue;
         }
 
-        public int this[int i]
+        public T this[int i]
         {
-            get { return GetInt(string.Format(keyFormat, i), defaultValue); }
-            set { SetInt(string.Format(keyFormat, i), value); }
+            get { return getValue(string.Format(keyFormat, i), defaultValue); }
+            set { setValue(string.Format(keyFormat, i), value); }
         }
     }
 
-    public class _Long
+    public class _Int : _Indexed<int>
     {
-        string keyFormat;
-        long defaultValue;
-
-        public _Long(string keyFormat, long defaultValue)
-        {
-            this.keyFormat = keyFormat;
-            this.defaultValue = defaultValue;
-        }
-
-        public long this[int i]
-        {
-            get { return GetLong(string.Format(keyFormat, i), defaultValue); }
-            set { SetLong(string.Format(keyFormat, i), value); }
-        }
+        public _Int(string keyFormat, int defaultValue) : base(keyFormat, defaultValue, GetInt, SetInt) { }
     }
 
-    public class _Bool
+    public class _Long : _Indexed<long>
     {
-        string keyFormat;
-        bool defaultValue;
+        public _Long(string keyFormat, long defaultValue) : base(keyFormat, defaultValue, GetLong, SetLong) { }
+    }
 
-        public _Bool(string keyFormat, bool defaultValue)
-        {
-            this.keyFormat = keyFormat;
-            this.defaultValue = defaultValue;
-        }
-
-        public bool this[int i]
-        {
-            get { return GetBool(string.Format(keyFormat, i), defaultValue); }
-            set { SetBool(string.Format(keyFormat, i), value); }
-        }
+    public class _Bool : _Indexed<bool>
+    {
+        public _Bool(string keyFormat, bool defaultValue) : base(keyFormat, defaultValue, GetBool, SetBool) { }
     }
 }

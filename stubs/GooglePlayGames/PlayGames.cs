@@ -119,6 +119,7 @@ namespace GooglePlayGames.BasicApi.Multiplayer
         {
             this.listener = listener;
             connected = false;
+            room = null;
             players = new string[0];
             Timing.RunCoroutine(Run(++session, (int)maxOpponents + 1));
         }
@@ -192,10 +193,8 @@ namespace GooglePlayGames.BasicApi.Multiplayer
             if (listener == null)
                 return;
             session++;
-            connected = false;
             if (room != null)
                 Post("/room/" + room + "/leave", new Message { sender = me });
-            room = null;
             listener.OnLeftRoom();
             listener = null;
         }
