@@ -21,7 +21,7 @@ public class Coin : MonoBehaviour
 
 	public void GameStart()
 	{
-		tm.position = origin;
+		tm.position = position = origin;
 		gameObject.SetActive(true);
 
 		Used = false;

@@ -33,10 +33,10 @@ public class ColorDice : Die_d6
 			type[a] = a;
 		}
 
-		// The shared Count gives each die the next colour for its sixth face: the first die gets
-		// 0, the second 1.
-		type[5] = Count;
-		color[5].sprite = SSingleton<SpriteManager>.Instance[string.Format("dice_{0}", Count++)];
+		// The shared Count gives each die the next of the five colours for its sixth face: the first
+		// die gets 0, the second 1, and the five dice of a reloaded scene start again at 0.
+		type[5] = Count % 5;
+		color[5].sprite = SSingleton<SpriteManager>.Instance[string.Format("dice_{0}", Count++ % 5)];
 	}
 
 	protected override void Update()

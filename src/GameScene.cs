@@ -165,7 +165,7 @@ public class GameScene : SSingleton<GameScene>
         if (Character.Current == Player.Instance && Player.Instance.State == Character.eState.Move)
         {
             // The raycast uses the mouse position, which Unity maps to the first touch on mobile.
-            if (Input.touchCount > 0 && Input.touches[0].phase == TouchPhase.Began && !UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject())
+            if (Input.touchCount > 0 && Input.touches[0].phase == TouchPhase.Began && !UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject(Input.touches[0].fingerId))
             {
                 Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
                 RaycastHit hit;

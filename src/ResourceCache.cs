@@ -12,7 +12,10 @@ public class ResourceCache : SSingleton<ResourceCache>
     {
         if (!resourceCache.ContainsKey(path))
         {
-            resourceCache[path] = Resources.Load<T>(path);
+            // A missing resource is not cached, so the warning below is given.
+            T resource = Resources.Load<T>(path);
+            if (resource != null)
+                resourceCache[path] = resource;
         }
 
         if (!resourceCache.ContainsKey(path))
@@ -90,13 +93,14 @@ public class ResourceCache : SSingleton<ResourceCache>
         WWW www = new WWW(url);
         yield return www;
 
-        Sprite sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), Vector2.one * 0.5f);
+        // A failed download gives null and is not cached, so a later call downloads it again.
+        Sprite sprite = string.IsNullOrEmpty(www.error) ? Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), Vector2.one * 0.5f) : null;
 
-        if (resourceCache.ContainsKey(url))
+        if (sprite != null && resourceCache.ContainsKey(url))
         {
             resourceCache[url] = sprite;
         }
-        else
+        else if (sprite != null)
         {
             resourceCache.Add(url, sprite);
         }

@@ -76,10 +76,10 @@ public class SoundManager : SSingleton<SoundManager>, ISerializationCallbackRece
 
         for (int i = 0; i < Sound.Length; ++i)
         {
-            // Empty or repeated keys are renamed "key{i}" so the Add below never throws on a
-            // duplicate.
-            if (string.IsNullOrEmpty(Sound[i].key) || dict.ContainsKey(Sound[i].key))
-                Sound[i].key = string.Format("key{0}", i);
+            // Empty or repeated keys are renamed to the first free "key{n}" from n = i, so the Add
+            // below never throws on a duplicate.
+            for (int n = i; string.IsNullOrEmpty(Sound[i].key) || dict.ContainsKey(Sound[i].key); ++n)
+                Sound[i].key = string.Format("key{0}", n);
 
             dict.Add(Sound[i].key, Sound[i].sound);
         }

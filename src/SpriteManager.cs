@@ -51,9 +51,9 @@ public class SpriteManager : SSingleton<SpriteManager>, ISerializationCallbackRe
 
         for (int i = 0; i < Sprites.Length; ++i)
         {
-            if (string.IsNullOrEmpty(Sprites[i].key) || dict.ContainsKey(Sprites[i].key))
+            for (int n = i; string.IsNullOrEmpty(Sprites[i].key) || dict.ContainsKey(Sprites[i].key); ++n)
             {
-                Sprites[i].key = string.Format("key{0}", i);
+                Sprites[i].key = string.Format("key{0}", n);
             }
             dict.Add(Sprites[i].key, Sprites[i].sprite);
         }

@@ -152,11 +152,17 @@ public class TimeManager : SSingleton<TimeManager>
 
         CurrentTime = time;
 
+        if (BonusTime == 0)
+            BonusTime = CurrentTime - BonusInterval;
+
+        if (EventTime == 0)
+            EventTime = CurrentTime - EventInterval / 3;
+
         if (!IsSynced)
         {
             IsSynced = true;
 
-            // These handlers run before the zero defaults below are filled in.
+            // These handlers run after the zero defaults above are filled in.
             if (afterSync != null)
             {
                 afterSync(CurrentTime);
@@ -167,12 +173,6 @@ public class TimeManager : SSingleton<TimeManager>
 
         if (afterEverySync != null)
             afterEverySync(CurrentTime);
-
-        if (BonusTime == 0)
-            BonusTime = CurrentTime - BonusInterval;
-
-        if (EventTime == 0)
-            EventTime = CurrentTime - EventInterval / 3;
 
         LastPlayedTime = CurrentTime;
 

@@ -127,7 +127,7 @@ public class UIPpoppkkiItem : MonoBehaviour
 
         float time = 0;
         float duration = 0.2f;
-        var pos = rtmImage.anchoredPosition;
+        var pos = rtmImage.anchoredPosition3D;
         var scale = Vector3.one;
         while (time < duration)
         {

@@ -150,6 +150,20 @@ public class PartsTests : IDisposable
         File.Delete(url.Substring(7));
         ResourceCache.DownloadSprite(url, s => again = s);
         Assert.Same(first, again);
+
+        // A failed download gives null and is tried again.
+        string gone = url.Replace(".png", "-gone.png");
+        bool failed = false;
+        ResourceCache.DownloadSprite(gone, s => failed = s == null);
+        for (int i = 0; i < 150 && !failed; i++)
+            Engine.Frame();
+        Assert.True(failed);
+        File.WriteAllBytes(gone.Substring(7), png);
+        ResourceCache.DownloadSprite(gone, s => again = s);
+        for (int i = 0; i < 150 && again == first; i++)
+            Engine.Frame();
+        Assert.Equal(4f, again.rect.width);
+        File.Delete(gone.Substring(7));
     }
 
     [Theory]
@@ -223,8 +237,8 @@ public class PartsTests : IDisposable
         Load(gradient);
         // A quad's two triangles (BL, TL, TR, TR, BR, BL): colours replaced.
         Assert.Equal(new[] { bottom, top, top, top, bottom, bottom }, Tint(gradient, 0f, 1f, 1f, 1f, 0f, 0f));
-        // Others, bottom first as a sliced image: blended by height, times the grey vertex colour.
-        Assert.Equal(new[] { new Color(0f, 0f, 0.5f), new Color(0.25f, 0f, 0.25f), new Color(0.5f, 0f, 0f), new Color(0.5f, 0f, 0f) }, Tint(gradient, 0f, 5f, 10f, 10f));
+        // Others, top first as a text: blended by height, times the grey vertex colour.
+        Assert.Equal(new[] { new Color(0.5f, 0f, 0f), new Color(0.25f, 0f, 0.25f), new Color(0f, 0f, 0.5f), new Color(0f, 0f, 0.5f) }, Tint(gradient, 10f, 5f, 0f, 0f));
     }
 
     [Fact]
@@ -335,8 +349,10 @@ public class PartsTests : IDisposable
     {
         UnityEngine.Random.InitState(5);
         var sound = Make<SoundManager>();
-        sound.Sound = Array.ConvertAll(new[] { "coin", "hit1", "hit2", "hit3", "hit4" }, k => new SoundManager.SoundData(k, new AudioClip { name = k }));
+        sound.Sound = Array.ConvertAll(new[] { "coin", "hit1", "hit2", "hit3", "hit4", "key6", "" }, k => new SoundManager.SoundData(k, new AudioClip { name = k }));
         Load(sound);
+        // The empty key's "key6" is taken, so it is kept as "key7".
+        Assert.Equal(new[] { "key6", "" }, new[] { sound["key6"].name, sound["key7"].name });
         Assert.Contains("audio: coin", Out(() => sound.Play("coin")));
         string hits = Out(() => { for (int i = 0; i < 30; i++) sound.Play("hit{0}", 1, 4); });
         Assert.Equal("123", string.Concat("1234".Where(n => hits.Contains("audio: hit" + n))));
@@ -351,11 +367,22 @@ public class PartsTests : IDisposable
         var die = Make<ColorDice>(typeof(Rigidbody));
         var dice = Enumerable.Range(0, 5).Select(i => new Sprite { name = "dice_" + i }).ToArray();
         var sprites = Only(Child<SpriteManager>(die, "SpriteManager"));
-        sprites.Sprites = dice.Select(s => new SpriteManager.SpriteData(s.name, s)).ToArray();
+        Sprite taken = new Sprite(), blank = new Sprite();
+        sprites.Sprites = dice.Append(taken).Append(blank).Select(s => new SpriteManager.SpriteData(s.name, s)).ToArray();
+        sprites.Sprites[5].key = "key6";
         die.color = Enumerable.Range(0, 6).Select(i => Child<SpriteRenderer>(die, "Face" + i)).ToArray();
         Load(die);
         Assert.Equal(dice, die.color.Take(5).Select(r => r.sprite));
         Assert.Null(sprites["dice_9"]);
+        Assert.Equal(new[] { taken, blank }, new[] { sprites["key6"], sprites["key7"] });
+        // The five dice of a reloaded scene: each sixth face is still one of the five colours.
+        for (int n = 0; n < 5; n++)
+        {
+            var again = Make<ColorDice>(typeof(Rigidbody));
+            again.color = Enumerable.Range(0, 6).Select(i => Child<SpriteRenderer>(again, "Face" + i)).ToArray();
+            Load(again);
+            Assert.Contains(again.color[5].sprite, dice);
+        }
     }
 
     [Fact]

@@ -68,7 +68,7 @@ namespace Gamestrap
                 {
                     var vertex = vertexList[i];
                     // Multiplies with the existing vertex colour, unlike the six-vertex case.
-                    vertex.color = vertex.color * Color.Lerp(top, bottom, (vertex.position.y - B) / H);
+                    vertex.color = vertex.color * Color.Lerp(bottom, top, (vertex.position.y - B) / H);
                     vertexList[i] = vertex;
                 }
             }

@@ -48,7 +48,7 @@ namespace UnityEngine.EventSystems
             active = this;
         }
 
-        public bool IsPointerOverGameObject()
+        public bool IsPointerOverGameObject(int pointerId)
         {
             return false;
         }
