@@ -29,14 +29,14 @@ public class ColorDice : Die_d6
 
 		for(int a = 0;a<5;++a)
 		{
-			color[a].sprite = SSingleton<SpriteManager>.Instance[string.Format("dice_{0}", a)];
+			color[a].sprite = SpriteManager.Instance[string.Format("dice_{0}", a)];
 			type[a] = a;
 		}
 
 		// The shared Count gives each die the next of the five colours for its sixth face: the first
 		// die gets 0, the second 1, and the five dice of a reloaded scene start again at 0.
 		type[5] = Count % 5;
-		color[5].sprite = SSingleton<SpriteManager>.Instance[string.Format("dice_{0}", Count++ % 5)];
+		color[5].sprite = SpriteManager.Instance[string.Format("dice_{0}", Count++ % 5)];
 	}
 
 	protected override void Update()
@@ -59,7 +59,7 @@ public class ColorDice : Die_d6
 	{
 		if (collision.gameObject.CompareTag("Ground") && Time.time - interval > 1f)
 		{
-			SSingleton<SoundManager>.Instance.Play("hit");
+			SoundManager.Instance.Play("hit");
 			interval = Time.time;
 		}
 	}

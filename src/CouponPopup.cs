@@ -54,7 +54,7 @@ public class CouponPopup : BasePopup<CouponPopup>, IBasePopup
                                            {
                                                txtMessage.text = string.Format("Got {0} coins!", data.Coin);
                                                UserData.Current.Coin += data.Coin;
-                                               SSingleton<SoundManager>.Instance.Play("coin");
+                                               SoundManager.Instance.Play("coin");
                                            }
                                            txtCoupon.text = string.Empty;
                                        }

@@ -107,7 +107,7 @@ public class DicePanel : SSingleton<DicePanel>
         {
             buttons[0].SetActive(false);
 
-            SSingleton<SoundManager>.Instance.Play("roll");
+            SoundManager.Instance.Play("roll");
             Character.Current.SetState(Character.eState.Roll);
             for (int i = 0; i < DICE_COUNT; i++)
             {
@@ -122,7 +122,7 @@ public class DicePanel : SSingleton<DicePanel>
 
             if (!UserData.Current.Tutorials[0])
             {
-                SSingleton<GamePanel>.Instance.objHand.SetActive(false);
+                GamePanel.Instance.objHand.SetActive(false);
             }
         }
     }
@@ -138,7 +138,7 @@ public class DicePanel : SSingleton<DicePanel>
         else if (Character.Current.State == Character.eState.Finish)
         {
             buttons[1].SetActive(false);
-            SSingleton<GameScene>.Instance.NextCharacter();
+            GameScene.Instance.NextCharacter();
             Tile.Clear();
         }
         objResult.SetActive(false);

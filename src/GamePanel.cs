@@ -35,7 +35,7 @@ public class GamePanel : SSingleton<GamePanel>
     {
         Visible = true;
         gameObject.SetActive(Visible);
-        SSingleton<GameScene>.Instance.GameStart();
+        GameScene.Instance.GameStart();
         GameStart();
         if (!UserData.Current.Tutorials[0])
         {
@@ -47,28 +47,28 @@ public class GamePanel : SSingleton<GamePanel>
     {
         // The scene swap happens under the fade-in; here the fade-out is left to the result
         // screen.
-        SSingleton<UIFade>.Instance.FadeIn(() =>
+        UIFade.Instance.FadeIn(() =>
             {
                 Visible = false;
                 gameObject.SetActive(Visible);
-                SSingleton<PlayerCamera>.Instance.SetCameraState(PlayerCamera.eState.Result);
-                SSingleton<ResultScene>.Instance.Show();
-                SSingleton<GameScene>.Instance.Hide();
+                PlayerCamera.Instance.SetCameraState(PlayerCamera.eState.Result);
+                ResultScene.Instance.Show();
+                GameScene.Instance.Hide();
             });
     }
 
     public void GoToMain()
     {
-        SSingleton<UIFade>.Instance.FadeIn(() =>
+        UIFade.Instance.FadeIn(() =>
         {
-            SSingleton<PlayerCamera>.Instance.SetCameraState(PlayerCamera.eState.Main);
-            SSingleton<MainScene>.Instance.Show();
-            SSingleton<GameScene>.Instance.Hide();
+            PlayerCamera.Instance.SetCameraState(PlayerCamera.eState.Main);
+            MainScene.Instance.Show();
+            GameScene.Instance.Hide();
             Visible = false;
             gameObject.SetActive(Visible);
             // Fading back out only after the main scene is shown keeps the switch hidden behind
             // the fade.
-            SSingleton<UIFade>.Instance.FadeOut(null);
+            UIFade.Instance.FadeOut(null);
         });
     }
 
@@ -83,7 +83,7 @@ public class GamePanel : SSingleton<GamePanel>
     {
         animFinish.gameObject.SetActive(true);
         animFinish.Play("Show");
-        SSingleton<HUDPanel>.Instance.Hide();
+        HUDPanel.Instance.Hide();
     }
 
     public void MyTurn()

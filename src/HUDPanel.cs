@@ -17,7 +17,7 @@ public class HUDPanel : SSingleton<HUDPanel>
         _instance = this;
         animator = GetComponent<Animator>();
         // The toggle shows sound as on, which is the opposite of the stored Mute flag.
-        btnSound.isOn = !SSingleton<SoundManager>.Instance.Mute;
+        btnSound.isOn = !SoundManager.Instance.Mute;
         // The panel starts hidden; Show reactivates it before playing its animation.
         gameObject.SetActive(false);
     }
@@ -45,6 +45,6 @@ public class HUDPanel : SSingleton<HUDPanel>
 
     public void OnBtnSound(bool isOn)
     {
-        SSingleton<SoundManager>.Instance.Mute = !isOn;
+        SoundManager.Instance.Mute = !isOn;
     }
 }

@@ -8,7 +8,7 @@ public class MainCamera : MonoBehaviour
 	/// </summary>
 	public void TitleEnd()
 	{
-		SSingleton<MainPanel>.Instance.Show();
-		SSingleton<HUDPanel>.Instance.Show();
+		MainPanel.Instance.Show();
+		HUDPanel.Instance.Show();
 	}
 }

@@ -71,9 +71,9 @@ public class MainPanel : SSingleton<MainPanel>, IEnhancedScrollerDelegate
         // selected Single Mode
         IsSingle = true;
 
-        SSingleton<SoundManager>.Instance.Play("start");
+        SoundManager.Instance.Play("start");
         // The scene switch runs under the fade-in, and StartGame fades back out.
-        SSingleton<UIFade>.Instance.FadeIn(StartGame);
+        UIFade.Instance.FadeIn(StartGame);
         buttons[0].Play("Hide");
         buttons[1].Play("Hide");
 
@@ -90,24 +90,24 @@ public class MainPanel : SSingleton<MainPanel>, IEnhancedScrollerDelegate
         // selected Multy Mode
         IsSingle = false;
 
-        SSingleton<SoundManager>.Instance.Play("start");
-        SSingleton<UIFade>.Instance.FadeIn(StartGame);
+        SoundManager.Instance.Play("start");
+        UIFade.Instance.FadeIn(StartGame);
         buttons[0].Play("Hide");
         buttons[1].Play("Hide");
     }
 
     void StartGame()
     {
-        SSingleton<CharacterManager>.Instance.gameObject.SetActive(false);
-        SSingleton<MainScene>.Instance.gameObject.SetActive(false);
+        CharacterManager.Instance.gameObject.SetActive(false);
+        MainScene.Instance.gameObject.SetActive(false);
 
-        SSingleton<GameScene>.Instance.Show();
-        SSingleton<MainPanel>.Instance.Hide();
+        GameScene.Instance.Show();
+        MainPanel.Instance.Hide();
 
-        SSingleton<WaitingPanel>.Instance.Show();
-        SSingleton<PlayerCamera>.Instance.SetCameraState(PlayerCamera.eState.Wait);
+        WaitingPanel.Instance.Show();
+        PlayerCamera.Instance.SetCameraState(PlayerCamera.eState.Wait);
 
-        SSingleton<UIFade>.Instance.FadeOut(null);
+        UIFade.Instance.FadeOut(null);
     }
 
     public void Reload()

@@ -38,7 +38,7 @@ public class MapEnd : SSingleton<MapEnd>
 		for (int a = 0; a < 3; ++a)
 		{
 			tiles[a].Init(a, a % 3, a / 3 + index * 4);
-			SSingleton<GameScene>.Instance.AddTile(a % 3, a / 3 + index * 4, tiles[a]);
+			GameScene.Instance.AddTile(a % 3, a / 3 + index * 4, tiles[a]);
 		}
 	}
 

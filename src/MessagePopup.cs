@@ -19,17 +19,17 @@ public class MessagePopup : BasePopup<MessagePopup>, IBasePopup
 
     public static void Show(string message)
     {
-        SSingleton<MessagePopup>.Instance.ShowMessage(message, eButtonStyle.OK, null, null);
+        MessagePopup.Instance.ShowMessage(message, eButtonStyle.OK, null, null);
     }
 
     public static void Show(string message, EventHandler onOK)
     {
-        SSingleton<MessagePopup>.Instance.ShowMessage(message, eButtonStyle.OK, onOK, null);
+        MessagePopup.Instance.ShowMessage(message, eButtonStyle.OK, onOK, null);
     }
 
     public static void Show(string message, eButtonStyle style, EventHandler onOK, EventHandler onCancel)
     {
-        SSingleton<MessagePopup>.Instance.ShowMessage(message, style, onOK, onCancel);
+        MessagePopup.Instance.ShowMessage(message, style, onOK, onCancel);
     }
 
     void ShowMessage(string message, eButtonStyle style, EventHandler onOK, EventHandler onCancel)

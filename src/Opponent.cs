@@ -22,14 +22,14 @@ public class Opponent : Character
 	IEnumerator<float> DelayedRoll()
 	{
 		yield return Timing.WaitForSeconds(0.5f);
-		SSingleton<DicePanel>.Instance.OnBtnRoll();
+		DicePanel.Instance.OnBtnRoll();
 	}
 
 	IEnumerator<float> AutoMove()
 	{
-		if (State == Character.eState.Finish || !SSingleton<GameScene>.Instance.Check(X, Y))
+		if (State == Character.eState.Finish || !GameScene.Instance.Check(X, Y))
 		{
-			SSingleton<DicePanel>.Instance.OnBtnEnd();
+			DicePanel.Instance.OnBtnEnd();
 		}
 		else
 		{
@@ -39,7 +39,7 @@ public class Opponent : Character
 				yield return Timing.WaitForSeconds(0.1f);
 				Move(tile);
 			}
-			else SSingleton<DicePanel>.Instance.OnBtnEnd();
+			else DicePanel.Instance.OnBtnEnd();
 		}
 	}
 

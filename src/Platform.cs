@@ -5,8 +5,8 @@ public class Platform : MonoBehaviour
 	private void OnCollisionEnter(Collision collision)
 	{
 		// Any collision, from any object, plays the sound and shakes the camera.
-		SSingleton<SoundManager>.Instance.Play("land");
+		SoundManager.Instance.Play("land");
 
-		SSingleton<PlayerCamera>.Instance.CameraShake();
+		PlayerCamera.Instance.CameraShake();
 	}
 }

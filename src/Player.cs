@@ -20,11 +20,11 @@ public class Player : Character
 		switch (State)
 		{
 		case Character.eState.Ready:
-			SSingleton<DicePanel>.Instance.buttons[0].SetActive(true);
-			if (RollCount > 0) SSingleton<GamePanel>.Instance.MyTurn();
+			DicePanel.Instance.buttons[0].SetActive(true);
+			if (RollCount > 0) GamePanel.Instance.MyTurn();
 			break;
 		case Character.eState.Move:
-			if (!SSingleton<GameScene>.Instance.Check(X, Y)) SSingleton<DicePanel>.Instance.OnBtnEnd();
+			if (!GameScene.Instance.Check(X, Y)) DicePanel.Instance.OnBtnEnd();
 			break;
 		}
 	}
@@ -33,9 +33,9 @@ public class Player : Character
 	{
 		base.MoveEnd();
 
-		if (State == Character.eState.Finish || !SSingleton<GameScene>.Instance.Check(X, Y))
+		if (State == Character.eState.Finish || !GameScene.Instance.Check(X, Y))
 		{
-			SSingleton<DicePanel>.Instance.OnBtnEnd();
+			DicePanel.Instance.OnBtnEnd();
 		}
 	}
 

@@ -44,9 +44,9 @@ public class PpopkkiPanel : BasePopup<PpopkkiPanel>, IBasePopup
         UserDataManager.AddIntValueChangedHandler("key_friends_count", value =>
         {
             // The total shown is the main scene's Count minus 2.
-            txtTitle.text = string.Format("PPOPKKI {0}/{1}", UserData.Current.PpopkkiCount[0], SSingleton<MainScene>.Instance.Count - 2);
+            txtTitle.text = string.Format("PPOPKKI {0}/{1}", UserData.Current.PpopkkiCount[0], MainScene.Instance.Count - 2);
         });
-        txtTitle.text = string.Format("PPOPKKI {0}/{1}", UserData.Current.PpopkkiCount[0], SSingleton<MainScene>.Instance.Count - 2);
+        txtTitle.text = string.Format("PPOPKKI {0}/{1}", UserData.Current.PpopkkiCount[0], MainScene.Instance.Count - 2);
     }
 
     public override void Show()
@@ -72,7 +72,7 @@ public class PpopkkiPanel : BasePopup<PpopkkiPanel>, IBasePopup
     {
         UserData.Current.Tutorials[1] = true;
         list.enabled = true;
-        SSingleton<MainPanel>.Instance.objHand.SetActive(false);
+        MainPanel.Instance.objHand.SetActive(false);
         scrollBar.SetActive(true);
         objHand.SetActive(false);
     }
@@ -88,11 +88,11 @@ public class PpopkkiPanel : BasePopup<PpopkkiPanel>, IBasePopup
         txtIndex.text = string.Format("{0}", index + 1);
         meshFilter.gameObject.SetActive(false);
 
-        var nextCharacter = SSingleton<MainScene>.Instance.GetNextCharacter();
+        var nextCharacter = MainScene.Instance.GetNextCharacter();
         // The drawn character is saved into the slot here, before the reveal animation plays.
         UserData.Current.Ppopkki[index] = nextCharacter;
-        character = SSingleton<DataManager>.Instance.Character.GetData(nextCharacter);
-        meshFilter.sharedMesh = SSingleton<MainScene>.Instance.GetCharacter(character.path);
+        character = DataManager.Instance.Character.GetData(nextCharacter);
+        meshFilter.sharedMesh = MainScene.Instance.GetCharacter(character.path);
         
         btnOK.SetActive(false);
 
@@ -103,7 +103,7 @@ public class PpopkkiPanel : BasePopup<PpopkkiPanel>, IBasePopup
         // for one more entry.
         UserData.Current.Friends[UserData.Current.FriendsCount++] = character.index;
 
-        SSingleton<MainScene>.Instance.Reload();
+        MainScene.Instance.Reload();
 
 
         if (!UserData.Current.Tutorials[1])
@@ -143,7 +143,7 @@ public class PpopkkiPanel : BasePopup<PpopkkiPanel>, IBasePopup
         uiTweenRotate.Restart();
         uiTweenRotate.enabled = false;
 
-        SSingleton<SoundManager>.Instance.Play("new_friend");
+        SoundManager.Instance.Play("new_friend");
         time = 0;
 
         while (time < duration)
@@ -167,7 +167,7 @@ public class PpopkkiPanel : BasePopup<PpopkkiPanel>, IBasePopup
         {
             scaleCoin.Reset();
             scaleCoin.Play(true);
-            SSingleton<SoundManager>.Instance.Play("info");
+            SoundManager.Instance.Play("info");
             lastTime = Time.time;
         }
     }

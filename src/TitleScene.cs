@@ -47,7 +47,7 @@ public class TitleScene : MonoBehaviour
     {
         if(State == eState.Wait && Input.touchCount > 0)
         {
-            SSingleton<SoundManager>.Instance.Play("title");
+            SoundManager.Instance.Play("title");
             // Moving to End first keeps further touches from replaying the exit.
             State = eState.End;
             PlayerCamera.Instance.SetCameraState(PlayerCamera.eState.Main);

@@ -100,7 +100,7 @@ public class UICharacterSelectItem : MonoBehaviour
         if (Current != this && selected)
         {
             Current = this;
-            SSingleton<SoundManager>.Instance.Play("selected");
+            SoundManager.Instance.Play("selected");
             MainScene.Instance.SetCharacterName(DataManager.Instance.Character.GetData(Index).name);
             Selected = Index;
         }

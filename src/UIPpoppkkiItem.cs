@@ -66,14 +66,14 @@ public class UIPpoppkkiItem : MonoBehaviour
                     // parent.
                     rtmImage.SetParent(transform.parent.parent);
                     pos = rtmImage.anchoredPosition;
-                    SSingleton<SoundManager>.Instance.Play("tear");
+                    SoundManager.Instance.Play("tear");
                     UserData.Current.Coin -= 1000;
                 }
                 else
                 {
                     if (pos.y < THREASHOLD_DETACH)
                     {
-                        SSingleton<PpopkkiPanel>.Instance.NotEnoughCoin();
+                        PpopkkiPanel.Instance.NotEnoughCoin();
                     }
                     pos.y = Mathf.Clamp(pos.y, THREASHOLD_DETACH, 0);
                 }
@@ -142,6 +142,6 @@ public class UIPpoppkkiItem : MonoBehaviour
         rtmImage.gameObject.SetActive(false);
         // The result is only revealed after the fly-off finishes, which is also when the new
         // character is recorded.
-        SSingleton<PpopkkiPanel>.Instance.ShowResult(index);
+        PpopkkiPanel.Instance.ShowResult(index);
     }
 }

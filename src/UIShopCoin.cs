@@ -25,7 +25,7 @@ public class UIShopCoin : MonoBehaviour
         Index = index;
 
         txtName.text = string.Format("{0} coins", AppData.COIN_AMOUNT[index]);
-        coin.sprite = SSingleton<ShopPopup>.Instance.texCoins[index];
+        coin.sprite = ShopPopup.Instance.texCoins[index];
         if (index > 0)
         {
             if (InAppPurchaseManager.Instance.IsInitialized())
@@ -46,7 +46,7 @@ public class UIShopCoin : MonoBehaviour
             // duplicate timer and ad callbacks.
             if (!init)
             {
-                SSingleton<TimeManager>.Instance.AddTimerHandler(Check);
+                TimeManager.Instance.AddTimerHandler(Check);
                 AdMob.Instance.AddOnVideoLoaded(() => { Check(TimeManager.CurrentTime); });
                 AdMob.Instance.AddOnVideoStarted(() => { Check(TimeManager.CurrentTime); });
             }
@@ -97,7 +97,7 @@ public class UIShopCoin : MonoBehaviour
                 if (success)
                 {
                     show = true;
-                    SSingleton<TimeManager>.Instance.AfterSync(time => { AppData.LastFreeCoinTime = time; show = false; });
+                    TimeManager.Instance.AfterSync(time => { AppData.LastFreeCoinTime = time; show = false; });
                     UserData.Current.Coin += AppData.COIN_AMOUNT[Index];
 
                     int watched;

@@ -31,7 +31,7 @@ public class UIShopGift : MonoBehaviour
         txtPrice.text = AppData.GIFT_PRICE[index].ToString("N0");
         if (!init)
         {
-            SSingleton<TimeManager>.Instance.AddTimerHandler(Check);
+            TimeManager.Instance.AddTimerHandler(Check);
             AdMob.Instance.AddOnVideoLoaded(() => { Check(TimeManager.CurrentTime); });
             AdMob.Instance.AddOnVideoStarted(() => { Check(TimeManager.CurrentTime); });
         }
@@ -127,7 +127,7 @@ public class UIShopGift : MonoBehaviour
                 if (success)
                 {
                     show = true;
-                    SSingleton<TimeManager>.Instance.AfterSync(time => { AppData.LastFreeGiftTime[Index] = TimeManager.CurrentTime; show = false; });
+                    TimeManager.Instance.AfterSync(time => { AppData.LastFreeGiftTime[Index] = TimeManager.CurrentTime; show = false; });
                     AppData.GiftSlot[slot] = Index;
                     AppData.GiftTime[slot] = TimeManager.CurrentTime + AppData.GIFT_TIME[Index];
                     MessagePopup.Show("Got free gift");
