@@ -51,8 +51,8 @@ public class ColorDice : Die_d6
 		Used = false;
 		// Dice start 2 units apart on y around Index 2, so Index 0 starts at -4 and Index 4 at 4.
 		tm.localPosition = new Vector3(-12f, (Index - 2) * 2f, -2f);
-		body.velocity = new Vector3(UnityEngine.Random.Range(SPEED, 60f), 0, UnityEngine.Random.Range(-30f, SPEED));
-		body.angularVelocity = new Vector3(UnityEngine.Random.Range(-50f, POWER), UnityEngine.Random.Range(-50f, POWER), UnityEngine.Random.Range(-50f, POWER));
+		body.velocity = new Vector3(UnityEngine.Random.Range(SPEED, 60f), 0, UnityEngine.Random.Range(-SPEED, SPEED));
+		body.angularVelocity = new Vector3(UnityEngine.Random.Range(-POWER, POWER), UnityEngine.Random.Range(-POWER, POWER), UnityEngine.Random.Range(-POWER, POWER));
 	}
 
 	private void OnCollisionEnter(Collision collision)

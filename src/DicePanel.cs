@@ -22,10 +22,9 @@ public class DicePanel : SSingleton<DicePanel>
     public GameObject objResult;
 
     /// <summary>
-    /// Sized 5 to match DICE_COUNT; the dice, imgStatus and imgResult arrays need at least that
-    /// many entries.
+    /// The dice, imgStatus and imgResult arrays need at least DICE_COUNT entries.
     /// </summary>
-    UITweenRotate[] rotate = new UITweenRotate[5];
+    UITweenRotate[] rotate = new UITweenRotate[DICE_COUNT];
     float timer;
     Animator animator;
 

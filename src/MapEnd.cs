@@ -32,8 +32,8 @@ public class MapEnd : SSingleton<MapEnd>
 	{
 		Index = index;
 		Ranking = 0;
-		// The finish line sits half a row (3.2) before index * 6.4; index 5 gives 28.8.
-		EndPoint = 6.4f * index - 3.2f;
+		// The finish line sits half a block before index blocks; index 5 gives 28.8.
+		EndPoint = Block.Height * index - Block.Height / 2;
 		tm.localPosition = new Vector3(0, 0, EndPoint);
 		for (int a = 0; a < 3; ++a)
 		{

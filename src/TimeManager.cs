@@ -213,14 +213,13 @@ public class TimeManager : SSingleton<TimeManager>
             case TimeFormat.HMS:
                 return string.Format("{0:00}:{1:00}:{2:00}", GetHour(time), GetMinute(time), GetSecond(time));
             case TimeFormat.Date:
-                // time is in seconds since 1970; one second is 10000000 ticks, so 86400 gives
-                // 1970-01-02.
-                DateTime date = new DateTime(new DateTime(1970, 1, 1).Ticks + time * 10000000);
+                // time is in seconds since 1970, so 86400 gives 1970-01-02.
+                DateTime date = new DateTime(new DateTime(1970, 1, 1).Ticks + time * TimeSpan.TicksPerSecond);
                 if (local)
                     date = date.ToLocalTime();
                 return date.ToString("yyyy-MM-dd");
             case TimeFormat.DateTime:
-                DateTime datetime = new DateTime(new DateTime(1970, 1, 1).Ticks + time * 10000000);
+                DateTime datetime = new DateTime(new DateTime(1970, 1, 1).Ticks + time * TimeSpan.TicksPerSecond);
                 if (local)
                     datetime = datetime.ToLocalTime();
                 return datetime.ToString("yyyy-MM-dd HH:mm:ss");

@@ -62,13 +62,13 @@ public class UICharacterSelectItem : MonoBehaviour
         angle.y = posX > MainScene.OFFSET_X ? MainScene.Instance.Forword : Mathf.Lerp(MainScene.Instance.Forword * 2f, MainScene.Instance.Forword, posX / MainScene.OFFSET_X);
         tm.localEulerAngles = angle;
 
-        // Renderers beyond 5 units of x are switched off and come back on within range.
-        if(activated && posX > 5f)
+        // Renderers beyond THRESHOLD_ACTIVE in x are switched off and come back on within range.
+        if(activated && posX > THRESHOLD_ACTIVE)
         {
             activated = false;
             renderer.enabled = activated;
         }
-        else if(!activated && posX < 5f)
+        else if(!activated && posX < THRESHOLD_ACTIVE)
         {
             activated = true;
             renderer.enabled = activated;

@@ -56,9 +56,9 @@ public class UIPpoppkkiItem : MonoBehaviour
         {
             case eState.Attached:
                 pos.y += pointer.delta.y;
-                // Tearing costs 1000 coins, the same value as PpopkkiPanel.Price; without enough
-                // coins the paper stays clamped and the panel flashes a warning.
-                if (UserData.Current.Coin >= 1000 && pos.y < THREASHOLD_DETACH)
+                // Tearing costs PpopkkiPanel.Price coins; without enough coins the paper stays
+                // clamped and the panel flashes a warning.
+                if (UserData.Current.Coin >= PpopkkiPanel.Price && pos.y < THREASHOLD_DETACH)
                 {
                     State = eState.Detached;
                     // Reparenting to the grandparent lets the torn paper move outside its slot,
@@ -67,7 +67,7 @@ public class UIPpoppkkiItem : MonoBehaviour
                     rtmImage.SetParent(transform.parent.parent);
                     pos = rtmImage.anchoredPosition;
                     SoundManager.Instance.Play("tear");
-                    UserData.Current.Coin -= 1000;
+                    UserData.Current.Coin -= PpopkkiPanel.Price;
                 }
                 else
                 {

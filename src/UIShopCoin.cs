@@ -32,7 +32,7 @@ public class UIShopCoin : MonoBehaviour
             {
                 // The store's localized price is used once IAP is ready; otherwise the price falls
                 // back to the local dollar table.
-                txtPrice.text = InAppPurchaseManager.Instance.GetProductPrice(string.Format("blockyfriends_coin_{0}", AppData.COIN_AMOUNT[index]));
+                txtPrice.text = InAppPurchaseManager.Instance.GetProductPrice(string.Format(InAppPurchaseManager.FORMAT_COIN, AppData.COIN_AMOUNT[index]));
             }
             else
             {
@@ -125,7 +125,7 @@ public class UIShopCoin : MonoBehaviour
         }
         else
         {
-            InAppPurchaseManager.Instance.Buy(string.Format("blockyfriends_coin_{0}", AppData.COIN_AMOUNT[Index]), () => { });
+            InAppPurchaseManager.Instance.Buy(string.Format(InAppPurchaseManager.FORMAT_COIN, AppData.COIN_AMOUNT[Index]), () => { });
         }
     }
 }
