@@ -53,18 +53,16 @@ public class DicePanel : SSingleton<DicePanel>
         switch (Character.Current.State)
         {
             case Character.eState.Roll:
-                // one ends up true only when no die is still rolling; the roll state holds until
-                // then.
-                bool one = true;
+                // The roll state holds until no die is still rolling.
+                bool allStopped = true;
                 for (int i = 0; i < DICE_COUNT; i++)
                 {
-                    bool rollOne = dice[i].Rolling;
-                    if (rollOne)
+                    if (dice[i].Rolling)
                     {
-                        one = false;
+                        allStopped = false;
                     }
                 }
-                if (one)
+                if (allStopped)
                 {
                     // The end button only appears on the player's own turn; for other characters
                     // the timer ends the move.
@@ -81,8 +79,7 @@ public class DicePanel : SSingleton<DicePanel>
                 break;
 
             case Character.eState.Move:
-                float dt = Time.deltaTime;
-                timer -= dt;
+                timer -= Time.deltaTime;
                 // Reaching zero ends the move as if the end button were pressed.
                 if (timer <= 0.0f)
                 {

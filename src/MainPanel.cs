@@ -50,8 +50,7 @@ public class MainPanel : SSingleton<MainPanel>, IEnhancedScrollerDelegate
 
     public EnhancedScrollerCellView GetCellView(EnhancedScroller scroller, int dataIndex, int cellIndex)
     {
-        var cellView = scroller.GetCellView(cell);
-        return cellView;
+        return scroller.GetCellView(cell);
     }
 
     public void Show()

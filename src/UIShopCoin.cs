@@ -100,9 +100,8 @@ public class UIShopCoin : MonoBehaviour
                     TimeManager.Instance.AfterSync(time => { AppData.LastFreeCoinTime = time; show = false; });
                     UserData.Current.Coin += AppData.COIN_AMOUNT[Index];
 
-                    int watched;
-                    AppData.FreeCoinCount = watched = AppData.FreeCoinCount + 1;
-                    if (watched < 10)
+                    AppData.FreeCoinCount++;
+                    if (AppData.FreeCoinCount < 10)
                     {
                         if (AppData.FreeCoinCount == 1)
                         {
