@@ -154,8 +154,8 @@ public class GameScene : SSingleton<GameScene>
 
     void Generate()
     {
-        Block tile = Instantiate(prefab).GetComponent<Block>();
-        tile.transform.SetParent(tm);
+        Block block = Instantiate(prefab).GetComponent<Block>();
+        block.transform.SetParent(tm);
     }
     #endregion
 

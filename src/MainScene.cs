@@ -20,7 +20,7 @@ public class MainScene : SSingleton<MainScene>
     Dictionary<string, Mesh> meshes = new Dictionary<string, Mesh>();
 
     public int Count { get; private set; }
-    public float Forword { get { return IsSwipeLeft ? -90f : 90f; } }
+    public float Forward { get { return IsSwipeLeft ? -90f : 90f; } }
     public bool IsSwipeLeft { get; private set; }
     float lastPos;
 

@@ -59,7 +59,7 @@ public class UICharacterSelectItem : MonoBehaviour
         float posX = Mathf.Abs(tm.position.x);
         // Beyond one spacing the item faces the swipe direction; closer to the centre it turns
         // toward double that angle.
-        angle.y = posX > MainScene.OFFSET_X ? MainScene.Instance.Forword : Mathf.Lerp(MainScene.Instance.Forword * 2f, MainScene.Instance.Forword, posX / MainScene.OFFSET_X);
+        angle.y = posX > MainScene.OFFSET_X ? MainScene.Instance.Forward : Mathf.Lerp(MainScene.Instance.Forward * 2f, MainScene.Instance.Forward, posX / MainScene.OFFSET_X);
         tm.localEulerAngles = angle;
 
         // Renderers beyond THRESHOLD_ACTIVE in x are switched off and come back on within range.

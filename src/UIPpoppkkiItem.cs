@@ -21,7 +21,7 @@ public class UIPpoppkkiItem : MonoBehaviour
     /// Drag distance downward, in anchored units, at which the paper tears off; an attached paper
     /// is clamped between this and 0.
     /// </summary>
-    private const float THREASHOLD_DETACH = -13f;
+    private const float THRESHOLD_DETACH = -13f;
     private static Vector3 POSITION_TO = new Vector3(0, 150, -250);
     private static Vector3 SCALE_TO = Vector3.one * 6;
 
@@ -58,7 +58,7 @@ public class UIPpoppkkiItem : MonoBehaviour
                 pos.y += pointer.delta.y;
                 // Tearing costs PpopkkiPanel.Price coins; without enough coins the paper stays
                 // clamped and the panel flashes a warning.
-                if (UserData.Current.Coin >= PpopkkiPanel.Price && pos.y < THREASHOLD_DETACH)
+                if (UserData.Current.Coin >= PpopkkiPanel.Price && pos.y < THRESHOLD_DETACH)
                 {
                     State = eState.Detached;
                     // Reparenting to the grandparent lets the torn paper move outside its slot,
@@ -71,11 +71,11 @@ public class UIPpoppkkiItem : MonoBehaviour
                 }
                 else
                 {
-                    if (pos.y < THREASHOLD_DETACH)
+                    if (pos.y < THRESHOLD_DETACH)
                     {
                         PpopkkiPanel.Instance.NotEnoughCoin();
                     }
-                    pos.y = Mathf.Clamp(pos.y, THREASHOLD_DETACH, 0);
+                    pos.y = Mathf.Clamp(pos.y, THRESHOLD_DETACH, 0);
                 }
                 break;
 

@@ -7,8 +7,8 @@ using UnityEngine;
 public class Vehicle : MonoBehaviour
 {
     const float Speed = 5f;
-    const float X_MIN = -75f;
-    const float X_MAX = 75f;
+    const float Z_MIN = -75f;
+    const float Z_MAX = 75f;
 
     Transform tm;
     Vector3 position;
@@ -33,20 +33,20 @@ public class Vehicle : MonoBehaviour
         // moving this object is seen.
         position -= tm.up * Speed * Time.deltaTime;
         tm.position = position;
-        if(position.z < X_MIN)
+        if(position.z < Z_MIN)
         {
-            position.z = X_MAX;
+            position.z = Z_MAX;
             Change();
         }
-        else if(position.z > X_MAX)
+        else if(position.z > Z_MAX)
         {
-            position.z = X_MIN;
+            position.z = Z_MIN;
             Change();
         }
     }
     #endregion
 
-    #region Private Mehotod
+    #region Private Method
     void Change()
     {
         meshFilter.sharedMesh = CharacterManager.Instance.GetVehicle();
