@@ -1,9 +1,5 @@
 public class CharacterData : BaseDataContainer<CharacterData.Data>
 {
-    public CharacterData()
-    {
-    }
-
     public class Data : BaseData
     {
         private const int INDEX_PATH = 2;
@@ -13,10 +9,6 @@ public class CharacterData : BaseDataContainer<CharacterData.Data>
 
         public string path;
         public string name;
-
-        public Data()
-        {
-        }
 
         public override void Init(string docName, int seq)
         {

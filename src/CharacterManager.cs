@@ -12,10 +12,6 @@ public class CharacterManager : SSingleton<CharacterManager>
     [SerializeField]
     public Mesh[] animals;
 
-    public CharacterManager()
-    {
-    }
-
     public Mesh GetVehicle()
     {
         return vehicles[UnityEngine.Random.Range(0, vehicles.Length)];

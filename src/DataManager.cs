@@ -7,10 +7,6 @@ using Ionic.Zlib;
 
 public class DataManager : SSingleton<DataManager>
 {
-    public DataManager()
-    {
-    }
-
     public CharacterData Character { get; private set; }
 
     private void Awake()

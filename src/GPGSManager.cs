@@ -16,10 +16,6 @@ public class GPGSManager : SSingleton<GPGSManager>, RealTimeMultiplayerListener
     [SerializeField]
     public Toggle btnGPGS;
 
-    public GPGSManager()
-    {
-    }
-
     private void Awake()
     {
         _instance = this;

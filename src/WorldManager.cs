@@ -2,7 +2,4 @@ using UnityEngine;
 
 public class WorldManager : SSingleton<WorldManager>
 {
-    public WorldManager()
-    {
-    }
 }
