@@ -8,7 +8,7 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 7: the rules of the remaining parts, in-process.
+// The rules of the game's other parts, in-process.
 public class PartsTests : IDisposable
 {
     readonly List<GameObject> made = new List<GameObject>();

@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 4: a single race, from the single button to the results, as a player plays it.
+// A single race, from the single button to the results, as a player plays it.
 public class RaceTests
 {
     const string SINGLE = "Canvas/MainPanel/btnSingle", ROLL = "click Canvas/GamePanel/DicePanel/btnRoll";

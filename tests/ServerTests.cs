@@ -9,7 +9,7 @@ using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
-// Issue 5: time sync, coupons, chat, sign-in and the multiplayer quick game against the stand-in server.
+// Time sync, coupons, chat, sign-in and the multiplayer quick game against the stand-in server.
 public class ServerTests
 {
     static string Folder(string prefs)

@@ -7,7 +7,7 @@ using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 6: the friend draw, the shop and the message popup, each started as a player starts the game, then their rules.
+// The friend draw, the shop and the message popup, each started as a player starts the game, then their rules.
 public class ShopTests
 {
     const string Paper = "drag Canvas/PpopkkiPanel/List/Grid/Paper0{0}/Image 0 {1}";

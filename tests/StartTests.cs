@@ -1,7 +1,7 @@
 using System.IO;
 using Xunit;
 
-// Issue 3: the title, character select and sound, each started as a player starts the game.
+// The title, character select and sound, each started as a player starts the game.
 public class StartTests
 {
     [Fact]
